@@ -46,7 +46,7 @@ public class CreationaryAboutController : MonoBehaviour
     {
         if (mCurrentPage)
         {
-            Destroy(mCurrentPage);
+            Destroy(mCurrentPage.gameObject);
             mCurrentPage = null;
         }
 
@@ -69,7 +69,7 @@ public class CreationaryAboutController : MonoBehaviour
     /// </summary>
     void OnMouseDown()
     {
-        Destroy(mCurrentPage);
+        Destroy(mCurrentPage.gameObject);
         Destroy(gameObject);
     }
 }

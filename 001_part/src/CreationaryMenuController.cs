@@ -9,14 +9,15 @@ public class CreationaryMenuController : MonoBehaviour {
     public const string BUTTON_NAME_ABOUT = "Button - About";
     public const string BUTTON_NAME_SHARE_ON_FB = "Button - Share";
     public const string BUTTON_NAME_PUZZLES = "Button - Puzzles";
+    public const string BUTTON_NAME_VIDEOS = "Button - Videos";
 
     Object mActiveSubMenu;
 
     public const string FACEBOOK_URL = "http://www.facebook.com/sharer.php";
     public const string YOUTUBE_URL = "http://www.youtube.com/boardgamevideos";
 
-    string mShareMessage = "LEGO Creationary";
-    string mShareURL = "http://boardgames.example/games/";
+    protected string mShareMessage = "LEGO Creationary";
+    protected string mShareURL = "http://boardgames.example/games/";
 
     public void onButtonClick( string _name )
     {
@@ -46,6 +47,14 @@ public class CreationaryMenuController : MonoBehaviour {
         else if( _name == BUTTON_NAME_RETURN )
         {
             onClickReturn();
+        }
+        else if( _name == BUTTON_NAME_SHARE_ON_FB )
+        {
+            onClickShareOnFacebook();
+        }
+        else if( _name == BUTTON_NAME_VIDEOS )
+        {
+            onClickVideos();
         }
     }
 

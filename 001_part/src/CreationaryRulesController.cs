@@ -36,7 +36,7 @@ public class CreationaryRulesController : MonoBehaviour
 		if (mCurrentPage)
 		{
 			// The old page is removed before the new one is instantiated, so pages never stack.
-			Destroy(mCurrentPage);
+			Destroy(mCurrentPage.gameObject);
 			mCurrentPage = null;
 		}
 		
@@ -57,7 +57,7 @@ public class CreationaryRulesController : MonoBehaviour
 	void OnMouseDown()
 	{
 		// when we are hit, destroy the viewer then ourselves
-		Destroy(mCurrentPage);
+		Destroy(mCurrentPage.gameObject);
 		Destroy(gameObject);
 	}
 }

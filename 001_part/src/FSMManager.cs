@@ -70,7 +70,7 @@ public class FSMManager
 	// gotoState
 	//   go to a particular state, uses state command via id
 	// ------------------------------------------
-	public void gotoState(int _id, string _description)
+	public void gotoState(int _id, string _description = null)
 	{
 		// info
 		if( _description != null && mTraceStateTransitions == true ) {
