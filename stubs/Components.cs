@@ -70,11 +70,10 @@ namespace UnityEngine
 
     public class Animation : Component
     {
-        public bool isPlaying;
-        public bool Play() { return isPlaying = true; }
+        public void Play() { }
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force }
 
     // A woken body turns by the torque it was given and comes to rest at the next physics step.
     public class Rigidbody : Component
@@ -149,16 +148,14 @@ namespace UnityEngine
         }
     }
 
-    // A perspective of a fixed vertical field of view, looking along its transform's forward.
+    // A perspective of a fixed vertical field of view (60 degrees), looking along its transform's forward.
     public class Camera : Component
     {
-        public float fieldOfView = 60f;
-
         public static Camera main { get { return (Camera)FindObjectOfType(typeof(Camera)); } }
 
         public Ray ScreenPointToRay(Vector3 position)
         {
-            float tan = (float)Math.Tan(fieldOfView * Math.PI / 360.0);
+            float tan = (float)Math.Tan(Math.PI / 6);
             float x = (2 * position.x / Screen.width - 1) * tan * Screen.width / Screen.height;
             float y = (2 * position.y / Screen.height - 1) * tan;
             return new Ray(transform.position, transform.rotation * new Vector3(x, y, 1));
@@ -204,12 +201,10 @@ namespace UnityEngine
     {
         public static List<string> requests = new List<string>();
 
-        public string url;
         public AssetBundle assetBundle;
 
         public WWW(string url)
         {
-            this.url = url;
             requests.Add(url);
             if (Engine.bundleServer != null) assetBundle = Engine.bundleServer(url);
         }

@@ -305,10 +305,10 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, WindowsWebPlayer, WindowsEditor, IPhonePlayer, Android }
+    public enum TouchPhase { Began, Moved, Ended }
+    public enum DeviceOrientation { Unknown, LandscapeLeft, LandscapeRight }
+    public enum ScreenOrientation { Unknown, LandscapeLeft, LandscapeRight }
+    public enum RuntimePlatform { WindowsPlayer, WindowsWebPlayer, WindowsEditor, IPhonePlayer, Android }
 
     public struct Touch
     {
@@ -359,8 +359,8 @@ namespace UnityEngine
         // The stand-in's browser: every address opened, in order.
         public static List<string> openedURLs = new List<string>();
 
-        public static bool isWebPlayer { get { return platform == RuntimePlatform.WindowsWebPlayer || platform == RuntimePlatform.OSXWebPlayer; } }
-        public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor; } }
+        public static bool isWebPlayer { get { return platform == RuntimePlatform.WindowsWebPlayer; } }
+        public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor; } }
 
         public static void LoadLevel(string name) { Engine.LoadLevel(name); }
         public static void OpenURL(string url) { openedURLs.Add(url); }

@@ -76,6 +76,7 @@ public class RoundTests : GameTest
         Assert.InRange(Number(game.textRoundScore), 1, start - 1);
 
         CreationaryGameAnswer right = game.answers.Single(a => a.guiTexture.texture == game.model.answerIcons[0]);
+        Assert.All(game.answers, a => Assert.Equal(0f, a.highlight.color.a));
         Levels.Answer(game, true);
         Assert.Equal(new Color(1, 1, 1, 0.5f), right.highlight.color);
         Transform built = game.model.transform.GetChild(0);

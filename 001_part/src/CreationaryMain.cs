@@ -56,13 +56,12 @@ public class CreationaryMain : MonoBehaviour
 		rulesScreen = rulesScreenPrefab;
 		aboutScreen = aboutScreenPrefab;
 		gameMenu = gameMenuPrefab;
+		onKewlbox = Application.absoluteURL.IndexOf("kewlbox.com") >= 0;
 		DontDestroyOnLoad(gameObject);
 	}
 	
 	void Start()
 	{
-		onKewlbox = Application.absoluteURL.IndexOf("kewlbox.com") >= 0;
-		
 		Hashtable[] packs = new XMLParser().ParseString(puzzlePackList.text);
 		PuzzleLists = new CreationaryPuzzleList[packs.Length];
 		PUZZLE_PACK_FILES = new string[packs.Length];
