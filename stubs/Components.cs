@@ -22,7 +22,7 @@ namespace UnityEngine
         Dictionary<string, Texture> mTextures = new Dictionary<string, Texture>();
 
         public Material() { }
-        public Material(Material source) { name = source.name; color = source.color; mTextures = new Dictionary<string, Texture>(source.mTextures); }
+        public Material(Material source) { color = source.color; }
 
         public void SetTexture(string propertyName, Texture texture) { mTextures[propertyName] = texture; }
         public Texture GetTexture(string propertyName) { Texture t; mTextures.TryGetValue(propertyName, out t); return t; }

@@ -106,7 +106,7 @@ namespace UnityEngine
             return original;
         }
 
-        internal static List<GameObject> LiveObjects() { return sLive.FindAll(go => !go.mDestroyed); }
+        internal static List<GameObject> LiveObjects() { return new List<GameObject>(sLive); }
 
         static List<MonoBehaviour> Behaviours()
         {

@@ -61,7 +61,7 @@ public class iTween : MonoBehaviour
             }
         }
         float t = Math.Min(1f, elapsed / Arg("time"));
-        float eased = mArgs["easetype"] is EaseType && (EaseType)mArgs["easetype"] == EaseType.spring
+        float eased = (EaseType)mArgs["easetype"] == EaseType.spring
             ? 1f - (float)(Math.Cos(t * Math.PI * 2.5) * Math.Exp(-6 * t))
             : t * t;
         Vector3 value = mFrom + (mTo - mFrom) * eased;
