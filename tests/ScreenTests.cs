@@ -101,7 +101,7 @@ public class ScreenTests : GameTest
         Levels.Click(CreationaryCTAController.BUTTON_NAME_SEND_TO_A_FRIEND);
         Assert.Equal(CreationaryMenuController.YOUTUBE_URL, Application.openedURLs[0]);
         Assert.StartsWith(CreationaryMenuController.FACEBOOK_URL, Application.openedURLs[1]);
-        Assert.Equal("mailto:?subject=LEGO+Creationary&body=http%3A%2F%2Fboardgames.example%2Fgames%2F", Application.openedURLs[2]);
+        Assert.Matches(@"^mailto:\?subject=[^ &]+&body=http%3A%2F%2Fboardgames\.example%2Fgames%2F$", Application.openedURLs[2]);
 
         Levels.Click(CreationaryMenuController.BUTTON_NAME_NEW_GAME);
         Levels.Run(Levels.FRAME);

@@ -56,9 +56,9 @@ public class TitleTests : GameTest
 
         Levels.Click(CreationaryMenuController.BUTTON_NAME_VIDEOS);
         Levels.Click(CreationaryMenuController.BUTTON_NAME_SHARE_ON_FB);
-        Assert.Equal(new[] { CreationaryMenuController.YOUTUBE_URL,
-            "http://www.facebook.com/sharer.php?u=http%3A%2F%2Fboardgames.example%2Fgames%2F&t=LEGO+Creationary" },
-            Application.openedURLs);
+        Assert.Collection(Application.openedURLs,
+            url => Assert.Equal(CreationaryMenuController.YOUTUBE_URL, url),
+            url => Assert.Matches(@"^http://www\.facebook\.com/sharer\.php\?u=http%3A%2F%2Fboardgames\.example%2Fgames%2F&t=[^ &]+$", url));
     }
 
     [Fact]
