@@ -36,6 +36,11 @@ public class RuleTests : GameTest
         Assert.Equal("10,11,12", packs[0]["Nature"]);
         Assert.Equal("PackExpansion_", packs[1]["filename"]);
         Assert.Empty(new XMLParser().ParseString("<?xml version=\"1.0\"?>\n<puzzlepacks>\n</puzzlepacks>"));
+
+        packs = new XMLParser().ParseString("<?xml version=\"1.0\"?>\n<puzzlepacks><puzzlepack id=\"0\"  name=\"Big Pack\" filename=\"PackBig_\"/></puzzlepacks>");
+        Assert.Single(packs);
+        Assert.Equal("Big Pack", packs[0]["name"]);
+        Assert.Equal("PackBig_", packs[0]["filename"]);
     }
 
     [Fact]
@@ -109,6 +114,19 @@ public class RuleTests : GameTest
         int calls = 0;
         while (!model.SpinModel(100)) calls++;
         Assert.Equal(10, calls);
+    }
+
+    [Fact]
+    public void Model_CompletesAfterHalfASecond_WithTheMusicOff()
+    {
+        CreationaryModel model = Model();
+        CreationaryMain.musicOn = false;
+        model.BeginReassembly();
+        Levels.Run(1);
+        model.BeginCompleteModel();
+        Assert.False(model.CompleteModel(33));
+        Assert.All(Bricks(model), b => Assert.False(b.renderer.enabled));
+        Assert.True(Levels.RunUntil(() => model.CompleteModel(33), 1.5f));
     }
 
     [Fact]

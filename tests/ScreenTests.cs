@@ -47,14 +47,16 @@ public class ScreenTests : GameTest
     }
 
     [Fact]
-    public void RulesController_ClosesWithItsPage()
+    public void RulesController_ReplacesThePlacedPage_AndClosesWithIt()
     {
         GameObject prefab = new GameObject("Viewer");
         CreationaryRulesController rules = prefab.AddComponent<CreationaryRulesController>();
-        rules.pages = new[] { Engine.Prefab(new GameObject("Page 1")).transform };
         Title();
+        GameObject placed = (GameObject)Object.Instantiate(new GameObject("Page 1"));
+        rules.pages = new[] { placed.transform };
         GameObject viewer = (GameObject)Object.Instantiate(prefab);
         Levels.Run(Levels.FRAME);
+        Assert.False(placed);
         Assert.True(Live("Page 1"));
         viewer.SendMessage("OnMouseDown");
         Levels.Run(Levels.FRAME);

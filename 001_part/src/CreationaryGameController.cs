@@ -508,7 +508,7 @@ public class CreationaryGameController : UnityEngine.MonoBehaviour {
 		if (randomIncorrectAnswer && UnityEngine.Random.Range(0, 2) == 1) {
 			// Starts at 1 so the right picture is never replaced by the distractor.
 			int index = UnityEngine.Random.Range(1, icons.Length);
-			icons[index] = model.randomIncorrectAnswer;
+			icons[index] = randomIncorrectAnswer;
 
 		}
 	

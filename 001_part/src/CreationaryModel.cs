@@ -119,7 +119,7 @@ public class CreationaryModel : MonoBehaviour
 		// leaving 2 s of an 8 s build, so each gap is 2 / 39 ≈ 0.051 s.
 		mTimePerDelay = t2 / (mPieces.Count - 1);
 
-		gameObject.AddComponent("AudioSource");
+		if (!audio) gameObject.AddComponent("AudioSource");
 	}
 	
 	/// <summary>
@@ -256,11 +256,12 @@ public class CreationaryModel : MonoBehaviour
 	
 	public void BeginCompleteModel()
 	{
+		mTimeStamp = Time.time;
+		
 		// Bail out if music's off
 		if(!CreationaryMain.musicOn)
 			return;
 			
-		mTimeStamp = Time.time;
 		audio.clip = completeSound;
 		audio.pitch = .5f;
 		audio.Play(22050); // .5 second delay in samples = 44k / 2
@@ -352,6 +353,7 @@ public class CreationaryModel : MonoBehaviour
 	public void BeginSpin()
 	{
 		mTimeStamp = Time.time;
+		mSpinCounter = 0;
 		
 		if (mDifficulty >= DIFFICULTY_MEDIUM)
 		{

@@ -15,7 +15,7 @@ public class CreationaryRulesController : MonoBehaviour
 	{
 		foreach (Transform page in pages)
 		{
-			Destroy(page);
+			Destroy(page.gameObject);
 		}
 
 		

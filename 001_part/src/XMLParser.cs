@@ -44,19 +44,15 @@ public class XMLParser {
 			string aTagArgsString = aXMLString.Substring(aStartDataIndex, aLength);
 			aTagArgsString = aTagArgsString.Trim();
 			
-			string[] aSplitArray = aTagArgsString.Split(" "[0]);
-			for (int i = 0; i < aSplitArray.Length; i++) {
-				string aString = aSplitArray[i].ToString();
-				if (aString != "/") {
-					// Each attribute must be key="value" with no spaces inside the value, since
-					// the text was split on spaces.
-					string[] aSplitArray2 = aString.Split("="[0]);
-					string aKey = aSplitArray2[0].ToString();
-					string aValue = aSplitArray2[1].ToString();
-					
-					// Remove beginning and ending quotation
-					aTempHashTable[aKey] = aValue.Substring(1, aValue.Length-2);
-				}
+			// Each attribute is key="value"; a quoted value may hold spaces, and the closing "/" may
+			// follow the last value directly.
+			System.Text.RegularExpressions.MatchCollection aMatches = System.Text.RegularExpressions.Regex.Matches(aTagArgsString, "([^\\s=]+)\\s*=\\s*(\"[^\"]*\"|'[^']*')");
+			for (int i = 0; i < aMatches.Count; i++) {
+				string aKey = aMatches[i].Groups[1].Value;
+				string aValue = aMatches[i].Groups[2].Value;
+				
+				// Remove beginning and ending quotation
+				aTempHashTable[aKey] = aValue.Substring(1, aValue.Length-2);
 			}
 			return aTempHashTable;
 		}
@@ -79,9 +75,8 @@ public class XMLParser {
 		int aStartIndex = aXMLString.IndexOf (">");
 		int aEndIndex = aXMLString.IndexOf ("</puzzlepacks>");
 		if (aStartIndex > -1 && aEndIndex > aStartIndex) {
-			// Skips the ">" and one more character assumed to be a line break after the root
-			// opening tag.
-			int aStartDataIndex = aStartIndex + 2;
+			// Skips the ">" of the root opening tag.
+			int aStartDataIndex = aStartIndex + 1;
 			int aLength = aEndIndex - aStartDataIndex;
 			
 			aXMLString = aXMLString.Substring(aStartDataIndex, aLength);
