@@ -60,12 +60,12 @@ public class CreationaryMenuController : MonoBehaviour {
 
     void onClickRules()
     {
-        mActiveSubMenu = (Object) Instantiate( CreationaryMain.rulesScreen );
+        mActiveSubMenu = Instantiate( CreationaryMain.rulesScreen );
     }
 
     void onClickAbout()
     {
-        mActiveSubMenu = (Object) Instantiate( CreationaryMain.aboutScreen );
+        mActiveSubMenu = Instantiate( CreationaryMain.aboutScreen );
     }
 
     void onClickShareOnFacebook()
@@ -102,7 +102,7 @@ public class CreationaryMenuController : MonoBehaviour {
 
     void onClickPuzzles()
     {
-        mActiveSubMenu = (Object) Instantiate( CreationaryMain.puzzleScreen );
+        mActiveSubMenu = Instantiate( CreationaryMain.puzzleScreen );
     }
 
     void onClickReturn()

@@ -340,8 +340,8 @@ public class CreationaryModel : MonoBehaviour
 			// A timeStamp of 0 means this piece has not started falling. Each piece times its own
 			// 1.5 s fall from its release.
 			if (b.timeStamp == 0) b.timeStamp = Time.time;
-			b.transform.localPosition = Vector3.Lerp(b.finalPosition, b.fallenPosition, (Time.time - b.timeStamp) / (mTimeToFall));
-			b.transform.localRotation = Quaternion.Slerp(b.normalRotation, b.fallenRotation, (Time.time - b.timeStamp) / (mTimeToFall));
+			b.transform.localPosition = Vector3.Lerp(b.finalPosition, b.fallenPosition, (Time.time - b.timeStamp) / mTimeToFall);
+			b.transform.localRotation = Quaternion.Slerp(b.normalRotation, b.fallenRotation, (Time.time - b.timeStamp) / mTimeToFall);
 			
 			if (b.transform.localPosition == b.fallenPosition) counter++;
 		}

@@ -77,7 +77,7 @@ public class FSMManager
 			trace("FSM::gotoState - info: " + _description);
 		}
 		
-		FSMState value = (FSMState)(mStates[_id]);
+		FSMState value = (FSMState)mStates[_id];
 		
 		// not in out list?
 		if(value == null)
@@ -100,7 +100,7 @@ public class FSMManager
 	{
 		// has this state been created before? we MUST have unique state names!
 		bool Success;
-		if((mStates[_id]) != null)
+		if(mStates[_id] != null)
 		{
 			Success = false;
 		}

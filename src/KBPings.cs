@@ -64,7 +64,7 @@ public class KBPings : MonoBehaviour
 	
 	private void StartRichPing(int _interval) {
 		if (!Application.isWebPlayer && !Application.isEditor) return; // gracefully bail if we're not on web
-		float interval = (((float) _interval) / 1000.0f);
+		float interval = _interval / 1000.0f;
 		// A repeat delay of 0 sends the first ping at once. The method is invoked by name, so
 		// renaming SendRichPing stops the repeats.
 		InvokeRepeating("SendRichPing", 0, interval);

@@ -12,7 +12,7 @@ public class movieScript : MonoBehaviour
 
     public virtual void Start()
     {
-        projector = ((Projector)(GetComponent(typeof(Projector))));
+        projector = (Projector)GetComponent(typeof(Projector));
         // Starting at delay lets the first Update after a frame pass the check, so slide 0 appears
         // almost immediately instead of after a full delay.
         timer = delay;
@@ -23,7 +23,7 @@ public class movieScript : MonoBehaviour
         if (timer > delay)
         {
             // From -1, Mathf.Repeat yields 0, then wraps: with 3 slides, 2+1 becomes 0.
-            currentSlide = ((int)(Mathf.Repeat((float)(currentSlide + 1), (float)(slides.Length))));
+            currentSlide = (int)Mathf.Repeat(currentSlide + 1, slides.Length);
             projector.material.SetTexture("_ShadowTex", slides[currentSlide]);
             timer = 0;
         }
