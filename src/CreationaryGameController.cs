@@ -84,9 +84,8 @@ public class CreationaryGameController : UnityEngine.MonoBehaviour {
 		
 		// Puzzles are numbered across difficulties in blocks of five, so difficulty 2, puzzle 3
 		// shows as "8 of 15".
-		var puzzleNumberFactor = (CreationaryMain.CurrentDifficulty - 1) * 5;
-		var currentPuzzleNum = CreationaryMain.CurrentPuzzle + puzzleNumberFactor;
-		textPuzzleNumber.text = currentPuzzleNum.ToString() + " of " + 15.ToString();
+		var currentPuzzleNum = CreationaryMain.CurrentPuzzle + (CreationaryMain.CurrentDifficulty - 1) * 5;
+		textPuzzleNumber.text = currentPuzzleNum + " of " + 15;
 		
 		if (model != null) {
 			TestPuzzle();
@@ -141,9 +140,8 @@ public class CreationaryGameController : UnityEngine.MonoBehaviour {
 		
 		
 		
-		var puzzleNumberFactor = (CreationaryMain.CurrentDifficulty - 1) * 5;
-		var currentPuzzleNum = CreationaryMain.CurrentPuzzle + puzzleNumberFactor;
-		textPuzzleNumber.text = currentPuzzleNum.ToString() + " of " + 15.ToString();
+		var currentPuzzleNum = CreationaryMain.CurrentPuzzle + (CreationaryMain.CurrentDifficulty - 1) * 5;
+		textPuzzleNumber.text = currentPuzzleNum + " of " + 15;
 		
 		CreationaryGameMenuButton.menuDisplayed = false;
 		
@@ -161,9 +159,7 @@ public class CreationaryGameController : UnityEngine.MonoBehaviour {
 	/// still be in PUZZLE_PACKS here.
 	/// </summary>
 	void ContinueSetup() {
-		var puzzleName = CreationaryMain.CurrentPuzzleName;
-	
-		UnityEngine.Object puzzleAsset = CreationaryMain.PUZZLE_PACKS[CreationaryMain.CurrentAssetPack].Load(puzzleName);
+		UnityEngine.Object puzzleAsset = CreationaryMain.PUZZLE_PACKS[CreationaryMain.CurrentAssetPack].Load(CreationaryMain.CurrentPuzzleName);
 		
 		SetGameMessage(string.Empty);
 		

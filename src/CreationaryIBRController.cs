@@ -34,9 +34,8 @@ public class CreationaryIBRController : UnityEngine.MonoBehaviour {
 	/// </summary>
 	void UpdatePage() {
 		if(mCurrentPage) {
-			var holder = mCurrentPage;
+			UnityEngine.GameObject.Destroy(mCurrentPage.gameObject);
 			mCurrentPage = null;
-			UnityEngine.GameObject.Destroy(holder.gameObject);
 		}
 		
 		for (int i = 0; i < pages.Length; ++i) {

@@ -333,7 +333,7 @@ public class CreationaryModel : MonoBehaviour
 		
 		int counter = 0;
 		
-		mFallenPieceCount = Mathf.Min(mFallenPieceCount += 1, mPieces.Count);
+		mFallenPieceCount = Mathf.Min(mFallenPieceCount + 1, mPieces.Count);
 		for (int i = 0; i < mFallenPieceCount; i++)
 		{
 			CreationaryBrick b = (CreationaryBrick)mPieces[i];
@@ -398,7 +398,6 @@ public class CreationaryModel : MonoBehaviour
 
 	private Color GetRandomColor()
 	{
-		Color c = new Color(Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f));
-		return c;
+		return new Color(Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f));
 	}
 }

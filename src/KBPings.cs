@@ -105,7 +105,7 @@ public class KBPings : MonoBehaviour
 		_pingURL += "&rsId=" + mRsId;
 
 		_pingURL += "&process=endPlay";
-		WWW p = new WWW(_pingURL);
+		new WWW(_pingURL);
 		mPingCounter++;
 	}
 	
@@ -126,7 +126,7 @@ public class KBPings : MonoBehaviour
 				_pingURL += "&process=" + _pingType;
 				// A fresh random uid is sent with every round-start ping.
 				_pingURL += "&uid=" + Random.Range(0,int.MaxValue).ToString();
-				WWW p = new WWW(_pingURL);
+				new WWW(_pingURL);
 				break;
 			}
 			case mProcessGameEnd:
@@ -138,7 +138,7 @@ public class KBPings : MonoBehaviour
 				_pingURL += "&process=" + _pingType;
 				// The round length is sent in milliseconds. For example, 12.5 s becomes 12500.
 				_pingURL += "&time=" + (int)((Time.time - mTimeStamp) * 1000);
-				WWW p = new WWW(_pingURL);
+				new WWW(_pingURL);
 				break;
 			}
 		}

@@ -19,8 +19,7 @@ public class XMLParser {
 			aNodeAttributesHashTable = GetElementAttributes(aXMLString, "puzzlepack");
 		}
 		
-		System.Collections.Hashtable[] aReturnHashTable = (System.Collections.Hashtable[])aList.ToArray(typeof(System.Collections.Hashtable));
-		return aReturnHashTable;
+		return (System.Collections.Hashtable[])aList.ToArray(typeof(System.Collections.Hashtable));
 	}
 
 
