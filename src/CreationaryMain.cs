@@ -12,7 +12,7 @@ public class CreationaryMain : MonoBehaviour
 	public static bool onKewlbox;
 	
 	public static int CurrentPuzzle;
-	public static int CurrentDifficulty = 1;
+	public static int CurrentDifficulty = CreationaryModel.DIFFICULTY_EASY;
 	public static int CurrentAssetPack;
 	public static string CurrentPuzzleName;
 	public static string CurrentCategory;

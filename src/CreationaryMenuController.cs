@@ -82,7 +82,7 @@ public class CreationaryMenuController : MonoBehaviour {
         // A new round starts from the first puzzle at difficulty 1, after SetupPuzzles has built
         // the puzzle set.
         CreationaryMain.CurrentPuzzle = 0;
-        CreationaryMain.CurrentDifficulty = 1;
+        CreationaryMain.CurrentDifficulty = CreationaryModel.DIFFICULTY_EASY;
 
         CreationaryGameController.ResetScore();
 

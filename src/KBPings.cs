@@ -104,7 +104,7 @@ public class KBPings : MonoBehaviour
 		_pingURL += "&ruId=" + mRuId;
 		_pingURL += "&rsId=" + mRsId;
 
-		_pingURL += "&process=endPlay";
+		_pingURL += "&process=" + mProcessRichPing;
 		new WWW(_pingURL);
 		mPingCounter++;
 	}
