@@ -362,7 +362,7 @@ public class CreationaryDieController : MonoBehaviour
     {
         // NextPuzzle returns text of the form "pack_level"; the number before the underscore
         // selects the asset pack.
-        string[] assetPackInfo = CreationaryMain.NextPuzzle(mNextCategory).Split("_"[0]);
+        string[] assetPackInfo = CreationaryMain.NextPuzzle(mNextCategory).Split('_');
         CreationaryMain.CurrentAssetPack = int.Parse(assetPackInfo[0]);
         string strLevelNumber = assetPackInfo[1];
 

@@ -327,8 +327,8 @@ public class CreationaryGameController : UnityEngine.MonoBehaviour {
 			var elapsed = UnityEngine.Time.time - mTimeStamp;
 			// Score falls linearly over buildTime; with 1000 base points and a 10 s build, 2.5 s
 			// elapsed leaves 750.
-			var percent = (int)(elapsed / model.buildTime * model.basePointValue);
-			SetScore(model.basePointValue - percent);
+			var pointsLost = (int)(elapsed / model.buildTime * model.basePointValue);
+			SetScore(model.basePointValue - pointsLost);
 			
 			// A loss by timeout needs both the score at zero and the build finished.
 			if (mScore == 0 && isDone) {

@@ -75,7 +75,7 @@ public class CreationaryMain : MonoBehaviour
 			list.filename = (string)packs[i]["filename"];
 			foreach (string category in CATEGORIES)
 			{
-				list.lists[category] = ((string)packs[i][category]).Split(","[0]);
+				list.lists[category] = ((string)packs[i][category]).Split(',');
 			}
 			list.enabled = PlayerPrefs.GetInt("PuzzlePack" + i, 1) == 1;
 			

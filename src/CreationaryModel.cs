@@ -113,11 +113,11 @@ public class CreationaryModel : MonoBehaviour
 			buildTime = (int)(mTimePerPiece * mPieces.Count) + 1;
 		}
 
-		float t = mPieces.Count * mTimePerPiece;
-		float t2 = buildTime - t;
+		float flightTime = mPieces.Count * mTimePerPiece;
+		float spareTime = buildTime - flightTime;
 		// Spare time is spread over the gaps between pieces. For example, 40 pieces fly for 6 s,
 		// leaving 2 s of an 8 s build, so each gap is 2 / 39 ≈ 0.051 s.
-		mTimePerDelay = t2 / (mPieces.Count - 1);
+		mTimePerDelay = spareTime / (mPieces.Count - 1);
 
 		if (!audio) gameObject.AddComponent("AudioSource");
 	}
