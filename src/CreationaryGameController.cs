@@ -38,7 +38,7 @@ public class CreationaryGameController : UnityEngine.MonoBehaviour {
 	public UnityEngine.Animation[]				answerAnimations;
 	
 	// Private Properties.
-			 UnityEngine.GameObject 			mMessagingPanel;
+	private UnityEngine.GameObject 				mMessagingPanel;
 	private UnityEngine.GameObject 				mColorShiftPanel;
 	private CreationaryGameAnswer				mCorrectAnswer;
 	private FSMManager							mStateMachine;
@@ -70,13 +70,13 @@ public class CreationaryGameController : UnityEngine.MonoBehaviour {
 	void Start () {
 		mStateMachine = new FSMManager();
 				
-		mStateMachine.addState(STATE_IDLE, "CreationaryGameController::STATE_IDLE", new FSMState.EnterDelegate(IdleEnter), new FSMState.UpdateDelegate(IdleUpdate), null);
-		mStateMachine.addState(STATE_COUNTDOWN, "CreationaryGameController::STATE_COUNTDOWN", new FSMState.EnterDelegate(CountdownEnter), new FSMState.UpdateDelegate(CountdownUpdate), new FSMState.ExitDelegate(CountdownExit));
-		mStateMachine.addState(STATE_REASSEMBLY, "CreationaryGameController::STATE_REASSEMBLY", new FSMState.EnterDelegate(ReassemblyEnter), new FSMState.UpdateDelegate(ReassemblyUpdate), new FSMState.ExitDelegate(ReassemblyExit));
-		mStateMachine.addState(STATE_LOSE, "CreationaryGameController::STATE_LOSE", new FSMState.EnterDelegate(LoseEnter), new FSMState.UpdateDelegate(LoseUpdate), new FSMState.ExitDelegate(LoseExit));
-		mStateMachine.addState(STATE_WIN, "CreationaryGameController::STATE_WIN", new FSMState.EnterDelegate(WinEnter), new FSMState.UpdateDelegate(WinUpdate), new FSMState.ExitDelegate(WinExit));
-		mStateMachine.addState(STATE_PAUSED_MENU, "CreationaryGameController::STATE_PAUSED_MENU", new FSMState.EnterDelegate(PausedMenuEnter), new FSMState.UpdateDelegate(PausedMenuUpdate), null);
-		mStateMachine.addState(STATE_COLOR_NOTIFICATION, "CreationaryGameController::STATE_COLOR_NOTIFICATION", new FSMState.EnterDelegate(ColorShiftEnter), new FSMState.UpdateDelegate(ColorShiftUpdate), null);
+		mStateMachine.addState(STATE_IDLE, "CreationaryGameController::STATE_IDLE", IdleEnter, IdleUpdate, null);
+		mStateMachine.addState(STATE_COUNTDOWN, "CreationaryGameController::STATE_COUNTDOWN", CountdownEnter, CountdownUpdate, CountdownExit);
+		mStateMachine.addState(STATE_REASSEMBLY, "CreationaryGameController::STATE_REASSEMBLY", ReassemblyEnter, ReassemblyUpdate, ReassemblyExit);
+		mStateMachine.addState(STATE_LOSE, "CreationaryGameController::STATE_LOSE", LoseEnter, LoseUpdate, LoseExit);
+		mStateMachine.addState(STATE_WIN, "CreationaryGameController::STATE_WIN", WinEnter, WinUpdate, WinExit);
+		mStateMachine.addState(STATE_PAUSED_MENU, "CreationaryGameController::STATE_PAUSED_MENU", PausedMenuEnter, PausedMenuUpdate, null);
+		mStateMachine.addState(STATE_COLOR_NOTIFICATION, "CreationaryGameController::STATE_COLOR_NOTIFICATION", ColorShiftEnter, ColorShiftUpdate, null);
 		
 		SetTotalScore(mTotalScore);
 
